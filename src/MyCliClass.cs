@@ -1,0 +1,85 @@
+namespace num
+{
+	using System;
+	using System.Collections.Generic;
+	using System.ComponentModel;
+	using System.Runtime.InteropServices;
+
+	public sealed partial class MyCliClass : IDisposable
+	{
+		[Category("NuM")]
+		[Description("NuM property test")]
+		public int IntegerProp 
+		{
+			get
+			{
+				unsafe
+				{
+					  return (int)Program.getInt(mNative);
+				} 
+			}
+
+			set
+			{
+				unsafe
+				{
+					Program.setInt(mNative, value);
+				} 
+			}
+		}
+		
+		public delegate void MyFuncPtrEventHandler(List<Object> p);
+		protected MyFuncPtrEventHandler OnFuncPtrEvent;
+
+		public event MyFuncPtrEventHandler FuncPtrEvent
+		{
+			add { OnFuncPtrEvent = (MyFuncPtrEventHandler)Delegate.Combine(OnFuncPtrEvent, value); }
+			remove { OnFuncPtrEvent = (MyFuncPtrEventHandler)Delegate.Remove(OnFuncPtrEvent, value); }
+		}
+
+		private void raise_FuncPtrEvent(List<Object> p)
+		{
+			// Copy the delegate first so a handler removed on another thread between the null
+			// check and the call cannot leave a null to invoke.
+			MyFuncPtrEventHandler evt = OnFuncPtrEvent;
+			if (null != evt) evt(p);
+		}
+
+		public delegate void MyListenerEventHandler(Dictionary<Object, Object> p);
+		protected MyListenerEventHandler OnListenerEvent;
+
+		public event MyListenerEventHandler ListenerEvent
+		{
+			add { OnListenerEvent = (MyListenerEventHandler)Delegate.Combine(OnListenerEvent, value); }
+			remove { OnListenerEvent = (MyListenerEventHandler)Delegate.Remove(OnListenerEvent, value); }
+		}
+
+		private void raise_ListenerEvent(Dictionary<Object, Object> p)
+		{
+			MyListenerEventHandler evt = OnListenerEvent;
+			if (null != evt) evt(p);
+		}
+
+
+		unsafe private MyNativeClass* mNative;
+		unsafe private void* mLsn;
+
+		/// <summary>
+		/// Only a true argument releases anything; a false call does nothing here.
+		/// </summary>
+		protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				Dispose_();
+			}
+		}
+		public void Dispose()
+		{
+			Dispose(true);
+			// Called after the release so the runtime skips finalizing an object already cleaned
+			// up.
+			GC.SuppressFinalize(this);
+		}
+	}
+}
