@@ -45,6 +45,11 @@ namespace num
 			if (null != evt) evt(p);
 		}
 
+		unsafe private static void FuncPtr(void* lsn, int value)
+		{
+			((MyCliClass)GCHandle.FromIntPtr((IntPtr)lsn).Target).raise_FuncPtrEvent(new List<Object> { value });
+		}
+
 		public delegate void MyListenerEventHandler(Dictionary<Object, Object> p);
 		protected MyListenerEventHandler OnListenerEvent;
 
@@ -60,9 +65,32 @@ namespace num
 			if (null != evt) evt(p);
 		}
 
+		unsafe private static void Listener(void* lsn, int value)
+		{
+			((MyCliClass)GCHandle.FromIntPtr((IntPtr)lsn).Target).raise_ListenerEvent(new Dictionary<Object, Object> { { "IntegerProp", value } });
+		}
 
 		unsafe private MyNativeClass* mNative;
 		unsafe private void* mLsn;
+
+		public MyCliClass()
+		{
+			unsafe
+			{
+				mNative = (MyNativeClass*)Marshal.AllocHGlobal(sizeof(MyNativeClass));
+				mLsn = (void*)GCHandle.ToIntPtr(GCHandle.Alloc(this));
+				*mNative = new MyNativeClass() { mLsn = mLsn, mFuncPtr = &FuncPtr, mListener = &Listener };
+			}
+		}
+
+		private void Dispose_()
+		{
+			unsafe
+			{
+				GCHandle.FromIntPtr((IntPtr)mLsn).Free();
+				Marshal.FreeHGlobal((IntPtr)mNative);
+			}
+		}
 
 		/// <summary>
 		/// Only a true argument releases anything; a false call does nothing here.
