@@ -33,8 +33,8 @@ namespace num
 
 		public event MyFuncPtrEventHandler FuncPtrEvent
 		{
-			add { OnFuncPtrEvent = (MyFuncPtrEventHandler)Delegate.Combine(OnFuncPtrEvent, value); }
-			remove { OnFuncPtrEvent = (MyFuncPtrEventHandler)Delegate.Remove(OnFuncPtrEvent, value); }
+			add { lock (this) OnFuncPtrEvent = (MyFuncPtrEventHandler)Delegate.Combine(OnFuncPtrEvent, value); }
+			remove { lock (this) OnFuncPtrEvent = (MyFuncPtrEventHandler)Delegate.Remove(OnFuncPtrEvent, value); }
 		}
 
 		private void raise_FuncPtrEvent(List<Object> p)
@@ -55,8 +55,8 @@ namespace num
 
 		public event MyListenerEventHandler ListenerEvent
 		{
-			add { OnListenerEvent = (MyListenerEventHandler)Delegate.Combine(OnListenerEvent, value); }
-			remove { OnListenerEvent = (MyListenerEventHandler)Delegate.Remove(OnListenerEvent, value); }
+			add { lock (this) OnListenerEvent = (MyListenerEventHandler)Delegate.Combine(OnListenerEvent, value); }
+			remove { lock (this) OnListenerEvent = (MyListenerEventHandler)Delegate.Remove(OnListenerEvent, value); }
 		}
 
 		private void raise_ListenerEvent(Dictionary<Object, Object> p)
