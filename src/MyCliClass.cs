@@ -15,7 +15,7 @@ namespace num
 			{
 				unsafe
 				{
-					  return (int)Program.getInt(mNative);
+					return Program.getInt(mNative);
 				} 
 			}
 
