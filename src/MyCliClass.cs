@@ -95,9 +95,9 @@ namespace num
 		/// <summary>
 		/// Only a true argument releases anything; a false call does nothing here.
 		/// </summary>
-		protected void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected void Dispose(bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				Dispose_();
 			}
